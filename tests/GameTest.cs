@@ -24,7 +24,21 @@ public abstract class GameTest : IDisposable {
 		return Run(commands);
 	}
 
-	protected string Run(params string[] commands) => commands.Select(game.Do).LastOrDefault();
+	protected string Run(params string[] commands) {
+		string output = null;
+		foreach (string command in commands) output = game.Do(command);
+		return output;
+	}
+
+	/// <summary>Starts the Player and skips the intro to the menu.</summary>
+	protected string Menu(params string[] commands) => Start(new[] { "jump", "wait 0.1" }.Concat(commands).ToArray());
+
+	/// <summary>Starts the Player with a career saved at the given track, hull and money.</summary>
+	protected string SavedCareer(int track, int hull, float money, params string[] commands) {
+		Start("wait 0.1");
+		Manager.persistState(track, hull, 0, money);
+		return Run(new[] { "jump", "wait 0.1" }.Concat(commands).ToArray());
+	}
 
 	protected static T Script<T>(string objectName) where T : class => GameObject.Find(objectName).GetComponent<T>();
 	protected static GameManagerScript Manager => Script<GameManagerScript>("GameManager");
