@@ -126,6 +126,7 @@ public class MenuScript : MonoBehaviour {
 		if (GUI.Button(new Rect(Screen.width/2-buttonWidth/2, currYPos, buttonWidth, buttonHeight), "Continue career"))
 		{
 			// The scene loads only if the saved state loaded.
+			gscript.currentGameType = 1;
 			if (gscript.loadState())
 				loadLevelWithText(2);
 		} 
