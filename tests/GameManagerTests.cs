@@ -50,4 +50,15 @@ public class GameManagerTests : GameTest {
 		NewManager().setPlaying(true);
 		Assert.True(NewManager().shouldMusicPlay());
 	}
+
+	[Fact]
+	public void ResetGravityBringsBackTheGravityOfAwake() {
+		Engine.Reset();
+		Physics.gravity = new Vector3(0, -5, 0);
+		var manager = new GameObject("GameManager").AddComponent<GameManagerScript>();
+		Engine.Frame();
+		Physics.gravity = -Physics.gravity;
+		manager.resetGravity();
+		Assert.Equal(new Vector3(0, -5, 0), Physics.gravity);
+	}
 }

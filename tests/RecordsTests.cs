@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using Microsoft.AspNetCore.Builder;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The records level and the race's track record, with the records server stand-in reached through http_proxy.</summary>
@@ -19,10 +20,13 @@ public class RecordsTests : GameTest {
 		base.Dispose();
 	}
 
+	void Add(string result) =>
+		new HttpClient(new HttpClientHandler { UseProxy = false }).GetStringAsync(server.Urls.First() + "/server/server_req.php?action=add&" + result).Wait();
+
 	[Fact]
 	public void FinishedRaceIsListedForItsTrackAndTheServersBestIsTheNextTrackRecord() {
 		Menu("click Practice", "wait 9", "speed 30", "wait 3", "enter Finish", "wait 10.1");
-		new HttpClient().GetStringAsync(server.Urls.First() + "/server/server_req.php?action=add&ni=Ann&time=2.5&tsp=90&track=8").Wait();
+		Add("ni=Ann&time=2.5&tsp=90&track=8");
 		string first = Run("click Records", "wait 0.1", "show");
 		Assert.DoesNotContain("(Player)", first);
 		Assert.DoesNotContain("ErrorText", first);
@@ -37,5 +41,16 @@ public class RecordsTests : GameTest {
 		Assert.Contains("text ErrorText: Getting data...", Menu("click Records", "wait 0.02", "show"));
 		Assert.Contains("text ErrorText: Connection error...", Run("wait 0.02", "show"));
 		Assert.Contains("text TrackBestTime: Track record: 00:17:000", Run("click Back", "click Practice", "wait 0.1", "show"));
+	}
+
+	[Fact]
+	public void TrackRecordAnswerReplacesTheDefaultsOnlyWhenTheTrackHasOne() {
+		Menu("click Practice", "wait 0.1");
+		TrackData data = Script<TrackData>("TrackData");
+		Assert.Equal((17f, 100f), (data.besttime, data.topspeed));
+		Add("ni=Ann&time=2.5&tsp=80&track=8");
+		Run("click Back", "click Practice", "wait 0.1");
+		data = Script<TrackData>("TrackData");
+		Assert.Equal((2.5f, 80f), (data.besttime, data.topspeed));
 	}
 }
