@@ -119,7 +119,7 @@ public class Levels {
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<Collider>();
 		GameObject trigger = Obj("FallTrigger");
-		trigger.AddComponent<Collider>().isTrigger = true;
+		trigger.AddComponent<Collider>();
 		var fall = trigger.AddComponent<CheckFallTextIntro>();
 		fall.bannerToMove = Obj("Banner", null, new Vector3(0.5f, 1.5f, 0)).transform;
 		fall.finalBannerPlace = Obj("BannerPlace", null, new Vector3(0.5f, 0.6f, 0)).transform;
@@ -154,23 +154,12 @@ public class Levels {
 		car.AddComponent<ReversibleGravity>();
 		car.AddComponent<ServerRequest>();
 
-		GameObject camera = Obj("Main Camera", null, new Vector3(0, 5, -30));
-		camera.AddComponent<Camera>();
+		GameObject camera = TrackAndCamera(car, settings.wheelsTarget2);
 		camera.AddComponent<FollowingCamera>().target = car.transform;
-		GameObject trackObj = Obj("MainTrack");
 		var show = camera.AddComponent<TrackShowCamera>();
-		show.target = trackObj.transform;
+		show.target = GameObject.Find("MainTrack").transform;
 		show.carTransform = car.transform;
-		camera.AddComponent<SideCameraScript>().target = car.transform;
-		var rotate = trackObj.AddComponent<RotateWorlds>();
-		rotate.target = car.transform;
-		rotate.targetWheel = settings.wheelsTarget2;
-		rotate.camera = camera.transform;
-
 		Obj("slupy_all", null, new Vector3(0, 10, 0));
-		GameObject finish = Obj("Finish", null, new Vector3(500, 0, 0));
-		finish.AddComponent<Collider>().isTrigger = true;
-		finish.AddComponent<CheckFinishScript>();
 		Text("WonText", null, new Vector3(0.5f, 0.5f, 0));
 		Text("LoseText", null, new Vector3(0.5f, 0.5f, 0)).guiText.text = "You lose!";
 		Text("GoText", null, new Vector3(0.5f, 0.8f, 0)).guiText.text = "GO!";
@@ -184,7 +173,7 @@ public class Levels {
 
 		GameObject coin = Obj("Coin", null, new Vector3(50, 0, 0));
 		GameObject coinTrigger = Obj("CoinTrigger", coin.transform);
-		coinTrigger.AddComponent<Collider>().isTrigger = true;
+		coinTrigger.AddComponent<Collider>();
 		coinTrigger.AddComponent<GetMoneyScript>();
 		coinTrigger.AddComponent<AudioSource>();
 		var crate = Obj("Crate", null, new Vector3(150, 0, 0)).AddComponent<ReplaceCrates>();
@@ -207,16 +196,22 @@ public class Levels {
 		tutorial.progressTextureEmpty = Blank();
 		tutorial.progressTextureFull = Blank();
 		car.AddComponent<ReversibleGravity>();
+		TrackAndCamera(car, tutorial.wheelsTarget2);
+	}
+
+	/// <summary>The track that tilting turns around the car, its finish, and the side camera.</summary>
+	static GameObject TrackAndCamera(GameObject car, WheelsAlignment rearWheels) {
 		GameObject camera = Obj("Main Camera", null, new Vector3(0, 5, -30));
 		camera.AddComponent<Camera>();
 		camera.AddComponent<SideCameraScript>().target = car.transform;
 		var rotate = Obj("MainTrack").AddComponent<RotateWorlds>();
 		rotate.target = car.transform;
-		rotate.targetWheel = tutorial.wheelsTarget2;
+		rotate.targetWheel = rearWheels;
 		rotate.camera = camera.transform;
 		GameObject finish = Obj("Finish", null, new Vector3(500, 0, 0));
-		finish.AddComponent<Collider>().isTrigger = true;
+		finish.AddComponent<Collider>();
 		finish.AddComponent<CheckFinishScript>();
+		return camera;
 	}
 
 	void Records() {

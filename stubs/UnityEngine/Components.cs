@@ -11,7 +11,6 @@ public class Rigidbody : Component {
 }
 
 public class Collider : Component {
-	public bool isTrigger;
 	public Rigidbody attachedRigidbody {
 		get {
 			for (Transform t = transform; t != null; t = t.parent)

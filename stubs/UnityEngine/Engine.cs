@@ -103,7 +103,7 @@ public static class Engine {
 		foreach (MonoBehaviour b in Behaviours()) if (Live(b) && b.started) Call(b, method);
 	}
 
-	static bool Live(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
+	static bool Live(MonoBehaviour b) => !b.destroyed && b.gameObject.activeInHierarchy;
 
 	// A script's exception is logged and the frame goes on, as in the engine.
 	static void Call(MonoBehaviour b, string name, params object[] args) {
@@ -144,7 +144,7 @@ public static class Engine {
 
 	/// <summary>Every active GUIText in the scene, in scene order.</summary>
 	public static IEnumerable<GUIText> GUITexts() =>
-		Walk(false).Where(t => t.gameObject.activeInHierarchy).Select(t => t.guiText).Where(g => g && g.enabled).ToList();
+		Walk(false).Where(t => t.gameObject.activeInHierarchy).Select(t => t.guiText).Where(g => g).ToList();
 
 	internal static GameObject GameObjectOf(Object o) => o is Component c ? c.gameObject : (GameObject)o;
 }

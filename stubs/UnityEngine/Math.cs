@@ -10,7 +10,6 @@ public struct Vector2 {
 	public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 	public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 	public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-	public override string ToString() => $"({x:F1}, {y:F1})";
 }
 
 public struct Vector3 {
@@ -191,7 +190,7 @@ public struct LayerMask {
 }
 
 public struct RaycastHit {
-	public Vector3 point, normal;
+	public Vector3 point;
 }
 
 public struct WheelHit {
@@ -199,12 +198,12 @@ public struct WheelHit {
 	public float sidewaysSlip;
 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began, Ended }
 
 public struct Touch {
 	public Vector2 position;
 	public TouchPhase phase;
 }
 
-public enum KeyCode { None, Escape }
+public enum KeyCode { Escape }
 }

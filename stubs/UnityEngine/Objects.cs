@@ -138,9 +138,7 @@ public class Component : Object {
 	public Camera camera => owner.camera;
 }
 
-public class Behaviour : Component {
-	public bool enabled { get; set; } = true;
-}
+public class Behaviour : Component { }
 
 public class Coroutine { }
 

@@ -26,7 +26,6 @@ public class WWW {
 		}
 	}
 
-	public bool isDone => request.IsCompleted;
 	internal void Wait() => request.Wait();
 	public string text => request.Result.text ?? "";
 	public string error => request.Result.error;
