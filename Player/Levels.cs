@@ -80,8 +80,8 @@ public class Levels {
 		return set.transform;
 	}
 
-	GameObject Car(Transform parent = null) {
-		GameObject car = Obj("RollingCar1Big", parent);
+	GameObject Car() {
+		GameObject car = Obj("RollingCar1Big");
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<Collider>();
 		Hull("HullPattern").parent = car.transform;
@@ -129,9 +129,9 @@ public class Levels {
 		WithAudio("Garage").AddComponent<PickObject>().prefabGameManager = gameManager;
 		Transform scene = Obj("RotationScene").transform;
 		scene.gameObject.AddComponent<SceneRotator>();
-		Obj("RollingCar1Big", scene);
-		Hull("HullPattern").parent = scene.Find("RollingCar1Big");
-		WheelSet("WheelPattern").parent = scene.Find("RollingCar1Big");
+		Transform car = Obj("RollingCar1Big", scene).transform;
+		Hull("HullPattern").parent = car;
+		WheelSet("WheelPattern").parent = car;
 		((Transform)Object.Instantiate(hullChoices[0])).name = "HullChoice";
 		((Transform)Object.Instantiate(wheelChoices[0])).name = "WheelsChoice";
 		Transform texts = Obj("Texts").transform, wheelTexts = Obj("TextsWheels").transform;

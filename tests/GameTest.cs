@@ -10,6 +10,8 @@ using Xunit;
 public abstract class GameTest : IDisposable {
 	protected readonly string prefsFile = Path.GetTempFileName();
 	protected Game game;
+	/// <summary>The track tour and the camera's approach; then the race runs.</summary>
+	protected const string start = "wait 9";
 
 	protected GameTest() {
 		File.Delete(prefsFile);

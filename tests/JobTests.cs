@@ -3,8 +3,6 @@ using Xunit;
 
 /// <summary>One test a job of the game, driven through the Player's levels and commands.</summary>
 public class JobTests : GameTest {
-	const string start = "wait 9";  // the track tour and the camera's approach, then the race runs
-
 	[Fact]
 	public void IntroFliesInThenReachesTheMenuByTheFallTriggerOrAtOnceByJump() {
 		Start("wait 2.9");

@@ -4,8 +4,6 @@ using Xunit;
 
 /// <summary>The rules that the jobs rest on, through the scripts as the Player joins them.</summary>
 public class RuleTests : GameTest {
-	const string start = "wait 9";
-
 	static float ShownTime(string show) {
 		Match m = Regex.Match(show, @"Time: (\d\d):(\d\d):(\d\d\d)");
 		return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[3].Value) / 1000f;
