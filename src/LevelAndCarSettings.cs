@@ -438,6 +438,7 @@ public class LevelAndCarSettings : MonoBehaviour {
 		trackStartTransform.rotation = mainTrackRotation;
 		
 		carStartTransform.root.rigidbody.velocity = new Vector3(0, 0, 0);
+		carStartTransform.root.rigidbody.angularVelocity = new Vector3(0, 0, 0);
 		
 		flying = false;
 		flyingTime = 0.0f;
@@ -452,6 +453,7 @@ public class LevelAndCarSettings : MonoBehaviour {
 		slupy.transform.rotation = slupyRotation;
 		
 		timeFromTryStart = 0.0f;
+		maxAchievedSpeed = 0;
 		wonText.active = false;
 		loseText.active = false;
 		neededRestart = false;

@@ -37,6 +37,7 @@ public class MenuScript : MonoBehaviour {
 		gscript.nick = "Player";
 		
 		canLoadCareer = gscript.canLoadCareer();
+		setSkybox();
 		
 		if (gscript.shouldMusicPlay()) {
 			audio.Play();

@@ -296,10 +296,12 @@ public class ProgressScript : MonoBehaviour {
 		trackStartTransform.rotation = mainTrackRotation;
 		// Velocity is zeroed, otherwise the teleported car would keep its crash momentum.
 		carStartTransform.root.rigidbody.velocity = new Vector3(0,0,0);
+		carStartTransform.root.rigidbody.angularVelocity = new Vector3(0,0,0);
 		flying = false;
 		flyingTime = 0;
 		Physics.gravity = defaultGravity;
 		timeFromTryStart = 0;
+		loseText.active = false;
 		neededRestart = false;
 		
 		won = false;
@@ -376,6 +378,8 @@ public class ProgressScript : MonoBehaviour {
 		// finish.
 		if(!won && !neededRestart){
 			won = true;
+			wonText.active = true;
+			onStartEnding();
 		}
 	}
 	

@@ -51,6 +51,7 @@ public class RecordsScript : MonoBehaviour {
 		textObj = GameObject.Find("ErrorText");
 		
 		setGettingDataText();
+		setSkybox();
 		
 		if(gscript.shouldMusicPlay()){
 			audio.Play();
@@ -139,6 +140,8 @@ public class RecordsScript : MonoBehaviour {
 		
 		WWW www = new WWW(destUrl);
 	    yield return www;
+		// A later pick has made this answer stale.
+		if(trackNumber!=prevSelect) yield break;
  
 	    if(www.error != null){
 	        Debug.Log("Error from server: "+www.error);
@@ -155,7 +158,7 @@ public class RecordsScript : MonoBehaviour {
 				string[] rr = result.Split('#');
 				// A record needs more than two fields; otherwise its slot stays null.
 				if(rr.Length>2){
-					float tt = float.Parse(rr[1]);
+					float tt = float.Parse(rr[1], System.Globalization.CultureInfo.InvariantCulture);
 					records[i]=formatedTimeString(tt)+"    ("+rr[0]+")";
 				}
 				i++;

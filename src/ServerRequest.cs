@@ -19,7 +19,7 @@ public class ServerRequest : MonoBehaviour {
 	
 	public IEnumerator performAdd(string nick, float time, int topspeed, int trackNumber){
 		Debug.Log("In server request add");
-		string destUrl = urlServ + action_add + "ni="+WWW.EscapeURL(nick ?? "")+"&time="+time+"&tsp="+topspeed+"&track="+trackNumber;
+		string destUrl = urlServ + action_add + "ni="+WWW.EscapeURL(nick ?? "")+"&time="+time.ToString(System.Globalization.CultureInfo.InvariantCulture)+"&tsp="+topspeed+"&track="+trackNumber;
 		Debug.Log("Dest url: "+destUrl);
 		WWW www = new WWW(destUrl);
 		yield return www;

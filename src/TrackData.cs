@@ -59,7 +59,7 @@ public class TrackData : MonoBehaviour {
 		else{
 			Debug.Log("Result sent from server: "+ www.text);
 			string[] results = www.text.Split('#');
-			float tt = float.Parse(results[0]);
+			float tt = float.Parse(results[0], System.Globalization.CultureInfo.InvariantCulture);
 			int ts = int.Parse(results[1]);
 			if(tt == -1){
 				Transform trackBestTime = transform.Find("TrackBestTime");

@@ -616,6 +616,7 @@ public class TutorialScript : MonoBehaviour {
 		
 		//set the available energy
 		availableEnergy = gscript.flyingTime;
+		currentEnergy = availableEnergy;
 		
 	}
 

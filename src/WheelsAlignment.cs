@@ -50,8 +50,8 @@ public class WheelsAlignment : MonoBehaviour {
 			}
 		}
 		
-		// A collider switch means the car has flipped. upsideDown is set here and is never
-		// cleared.
+		// A collider switch means the car has flipped. upsideDown is set here and FollowingCamera
+		// clears it once it has turned the camera.
 		if(PreviousCollider != savedCollider && PreviousCollider != null) {
 			upsideDown = true;
 		}

@@ -13,8 +13,8 @@ public class WheelsData : MonoBehaviour {
 	// Use this for initialization
 	 void Start () {
 		GameObject.Find("/TextsWheels/MassText").guiText.text = "Mass: " + massval + "kg";
-		transform.Find("/TextsWheels/PriceText").guiText.text = "Price: " + price + "$";
-		transform.Find("/TextsWheels/FlyingText").guiText.text = "Flying time: " + flyingTime + "s";
+		GameObject.Find("/TextsWheels/PriceText").guiText.text = "Price: " + price + "$";
+		GameObject.Find("/TextsWheels/FlyingText").guiText.text = "Flying time: " + flyingTime + "s";
 		
 	}
 

@@ -75,12 +75,15 @@ public class JobTests : GameTest {
 	public void TooLongInTheAirLosesAndTheRestartTakesTheTrysMoneyBack() {
 		Menu("click Practice", start, "enter Coin", "air");
 		Assert.Equal(210f, Manager.availableMoney);
+		Rigidbody car = Script<Rigidbody>("RollingCar1Big");
+		car.angularVelocity = new Vector3(0, 0, 5);
 		string lost = Run("wait 3.1", "show");
 		Assert.Contains("text LoseText: You lose!", lost);
 		Assert.Contains("text LoseText", Run("ground", "wait 2.8", "show"));
 		string restarted = Run("wait 0.3", "show");
 		Assert.DoesNotContain("LoseText", restarted);
 		Assert.Contains("label Money 200$", restarted);
+		Assert.True(car.angularVelocity == Vector3.zero);
 	}
 
 	[Fact]

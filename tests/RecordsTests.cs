@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Microsoft.AspNetCore.Builder;
@@ -33,6 +34,18 @@ public class RecordsTests : GameTest {
 		string practice = Run("select 8", "wait 0.02", "show");
 		Assert.Matches(@"\n  0  00:02:500    \(Ann\)\n  1  00:03:\d\d\d    \(Player\)\n", practice);
 		Assert.Contains("text TrackBestTime: Track record: 00:02:500", Run("click Back", "click Practice", "wait 0.1", "show"));
+	}
+
+	[Fact]
+	public void TimesCrossTheServerWholeOnADeviceWithCommaDecimals() {
+		Menu();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Run("click Practice", start, "speed 30", "wait 2", "enter Finish", "wait 10.1");
+		Add("ni=Ann&time=1.5&tsp=80&track=8");
+		string practice = Run("click Records", "wait 0.1", "select 8", "wait 0.02", "show");
+		Assert.Matches(@"\n  0  00:01:500    \(Ann\)\n  1  00:02:\d\d\d    \(Player\)\n", practice);
+		Run("click Back", "click Practice", "wait 0.1");
+		Assert.Equal(1.5f, Script<TrackData>("TrackData").besttime);
 	}
 
 	[Fact]

@@ -19,6 +19,10 @@ public class RuleTests : GameTest {
 
 		string slow = Menu("click Practice", start, "speed 40", "wait 61.5", "enter Finish", "show");
 		Assert.Matches(@"Time: 01:01:\d\d\d\\n\\nTrack world record: 00:17:000\\n\\nMoney bonus: \+20\$", slow);
+
+		string afterFastLoss = Menu("click Practice", start, "speed 60", "air", "wait 3.1", "ground", "wait 3.1", "speed 20", "wait 1.5", "enter Finish", "show");
+		time = ShownTime(afterFastLoss);
+		Assert.Contains("Money bonus: +" + Mathf.FloorToInt((2 - time / 17) * 200 + 20 / 100f * 50) + "$", afterFastLoss);
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ using System;
 namespace UnityEngine {
 
 public class Rigidbody : Component {
-	public Vector3 velocity;
+	public Vector3 velocity, angularVelocity;
 	public float mass = 1, drag;
 	public bool useGravity = true;
 }
