@@ -35,8 +35,7 @@ public class CameraIntro : MonoBehaviour {
 		 // second.
 		 if ( Vector3.Distance (transform.position,  endTr.position  ) > 0.001f  && Time.time > 3)  {
 			elapsedT += speed * Time.deltaTime  ;
-			Vector3 pos = Vector3.Lerp ( startTr.position, endTr.position,  elapsedT  )  ;
-			transform.position = pos  ;
+			transform.position = Vector3.Lerp ( startTr.position, endTr.position,  elapsedT  )  ;
  		}
 	}
 }

@@ -69,8 +69,7 @@ public class CheckFallTextIntro : MonoBehaviour {
 	}
 	
 	 void  Update (  )  {
-		bool finish  ;
-		finish = Input.touchCount > 0 || Input.GetButtonDown("Jump")  ;
+		bool finish = Input.touchCount > 0 || Input.GetButtonDown("Jump")  ;
 		
 		if ( finish && !this.finished )   {
 			this.finish (  )  ;

@@ -7,7 +7,7 @@ public class CheckFinishScript : MonoBehaviour {
 	/// finish trigger.
 	/// </summary>
 	void  OnTriggerEnter ( Collider other )  {
-		GameObject go = GameObject.Find( "RollingCar1Big" ) as GameObject  ;
+		GameObject go = GameObject.Find( "RollingCar1Big" );
 		LevelAndCarSettings lvlCarSettings = go.GetComponent(typeof (LevelAndCarSettings)) as LevelAndCarSettings  ;
 		if ( other.attachedRigidbody )  {
 			print ( "Collider has attached rigidbody"  )  ;

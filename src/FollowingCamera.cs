@@ -59,10 +59,9 @@ private	float neededSignTime  = 0.01f  ;
 	{
 	//update the camera only for current target
 		if ( !this.isCurrent)  return  ;
-		float k = 1f  ;
 		// Smoothing the velocity direction keeps the camera from snapping around when the car
 		// bounces or changes direction.
-		currentVelocity  = Vector3.Lerp (prevVelocity,  k * target.root.rigidbody.velocity,  velocityDamping * Time.deltaTime);
+		currentVelocity  = Vector3.Lerp (prevVelocity,  target.root.rigidbody.velocity,  velocityDamping * Time.deltaTime);
 		
 		// A zero vector would normalize to zero and put the camera right on the target, so a small
 		// x component is forced instead.
@@ -118,8 +117,7 @@ private	float neededSignTime  = 0.01f  ;
 		// after about 2 seconds, and only then is it locked to the target spot.
 		if (!finishedApproximation)  {
 			approxTime   +=   firstFollowingSpeed*Time.deltaTime   ;
-			Vector3 newPos = Vector3.Lerp ( transform.position, destPosition, approxTime   )  ;
-			transform.position  = newPos  ;
+			transform.position  = Vector3.Lerp ( transform.position, destPosition, approxTime   )  ;
 			updateCameraOrientation ()  ;
 			transform.LookAt (  newTargetPosition,  topVect )  ;  
 			if (approxTime >=1)  this.finishedApproximation = true   ;

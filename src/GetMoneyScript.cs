@@ -35,8 +35,7 @@ public class GetMoneyScript : MonoBehaviour {
 	void  Update (  )  {
 		if ( isGrabbed ) {
 			// At scaleSpeed 5 the parent shrinks from scale 1 to 0 in about 0.2 seconds.
-			float scale = Time.deltaTime*scaleSpeed  ;
-			startScale -= scale   ;
+			startScale -= Time.deltaTime*scaleSpeed   ;
 			if ( startScale > 0f )   {
 				transform.parent.localScale = new Vector3 (startScale,startScale, startScale )   ;
 			}  else  {

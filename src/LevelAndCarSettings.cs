@@ -275,7 +275,6 @@ public class LevelAndCarSettings : MonoBehaviour {
 	/// </summary>
 	public void updateWheelsChanged(Transform wheelsNew) {
 		Transform newCurwh = wheelsNew.Find("Wheels");
-		Transform newCurWheelColliders = wheelsNew.Find("WheelColliders");
 		wheelsTarget1 = newCurwh.Find("FrontWheels").GetComponent<WheelsAlignment>();
 		wheelsTarget2 = newCurwh.Find("RearWheels").GetComponent<WheelsAlignment>();
 		Debug.Log("Found rear wheels:" + wheelsTarget2);

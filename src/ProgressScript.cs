@@ -113,7 +113,7 @@ public class ProgressScript : MonoBehaviour {
 		trackStartTransform = GameObject.Find("MainTrack").transform;
 		mainTrackPosition = trackStartTransform.position;
 		mainTrackRotation = trackStartTransform.rotation;
-		trackRotate = ((RotateWorlds)trackStartTransform.GetComponent<RotateWorlds>());
+		trackRotate = trackStartTransform.GetComponent<RotateWorlds>();
 		
 		carStartTransform = GameObject.Find("RollingCar1Big").transform;
 		mainCarPosition = carStartTransform.position;
@@ -205,7 +205,6 @@ public class ProgressScript : MonoBehaviour {
 	
 	public void updateWheelsChanged(Transform wheelsNew){
 		Transform wheelsTransform = wheelsNew.Find("Wheels");
-		Transform wheelCollidersTransform = wheelsNew.Find("WheelColliders");
 		wheelsTarget1 = wheelsTransform.Find("FrontWheels").GetComponent<WheelsAlignment>();
 		wheelsTarget2 = wheelsTransform.Find("RearWheels").GetComponent<WheelsAlignment>();
 		Debug.Log("Found rear wheels:" + wheelsTarget2);

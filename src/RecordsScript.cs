@@ -85,14 +85,11 @@ public class RecordsScript : MonoBehaviour {
 		GUI.skin = infoBoxSkin;
 		
 		int backButtonHeight = Screen.height*3/4/buttonsNumber;
-		int goButtonTop = Screen.height/4;
 		
 		
 		backButtonHeight-=bottomMargin;
 		
 		buttonWidth=Screen.width*4/7;
-		
-		int yy=goButtonTop;
 		
 		showSelectionTrack();
 		

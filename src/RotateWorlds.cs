@@ -55,7 +55,6 @@ public class RotateWorlds : MonoBehaviour {
 		if(targetWheel != null && targetWheel.currentHitNormal != Vector3.zero){
 			lastNormal = targetWheel.currentHitNormal;
 		}
-		Vector3 axis = -camera.right;
 		
 		float rotateValue = -degrees*move;
 		

@@ -100,10 +100,6 @@ public class SideCameraScript : MonoBehaviour {
 		lookAhead.z = 0;
 		goalPosition += lookAhead;
 		
-		Vector3 v1 = Vector3.zero;
-		Vector3 v2 = transform.position;
-		
-		
 		return goalPosition;
 	}
 	

@@ -348,8 +348,6 @@ public class TutorialScript : MonoBehaviour {
 	public void updateWheelsChanged(Transform wheelsNew) {
 		Transform wheelsObj = wheelsNew.Find("Wheels");
 		
-		Transform wheelCollidersObj = wheelsNew.Find("WheelColliders");
-		
 		wheelsTarget1 = wheelsObj.Find("FrontWheels").GetComponent<WheelsAlignment>();
 		wheelsTarget2 = wheelsObj.Find("RearWheels").GetComponent<WheelsAlignment>();
 		
