@@ -18,7 +18,7 @@ private	float neededSignTime  = 0.01f  ;
 	private	RaycastHit hit  = new RaycastHit(  )  ;
 	private	ReversibleGravity gravityScript  ;
 	private	Vector3 newTargetPosition  = Vector3.zero  ;
-	private	Vector3 prevVelocity  = new Vector3 ( 1f, 0f, 0f )  ;
+	private	Vector3 prevVelocity  = Vector3.right  ;
 	private	LayerMask raycastLayers  = -1  ;
 	private Vector3 currentVelocity  = Vector3.zero  ;
 	private Vector3 prevNormal   =  Vector3.up  ;
@@ -133,7 +133,7 @@ private	float neededSignTime  = 0.01f  ;
 	/// </summary>
 	public  void  resetCamera (  )  {
 		stepChange = 0f  ;
-		topVect = new Vector3 ( 0f, 1f, 0f  )  ;
+		topVect = Vector3.up  ;
 	}
 	
 	/// <summary>

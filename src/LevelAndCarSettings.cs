@@ -436,8 +436,8 @@ public class LevelAndCarSettings : MonoBehaviour {
 		trackStartTransform.position = mainTrackPosition;
 		trackStartTransform.rotation = mainTrackRotation;
 		
-		carStartTransform.root.rigidbody.velocity = new Vector3(0, 0, 0);
-		carStartTransform.root.rigidbody.angularVelocity = new Vector3(0, 0, 0);
+		carStartTransform.root.rigidbody.velocity = Vector3.zero;
+		carStartTransform.root.rigidbody.angularVelocity = Vector3.zero;
 		
 		flying = false;
 		flyingTime = 0.0f;

@@ -294,8 +294,8 @@ public class ProgressScript : MonoBehaviour {
 		trackStartTransform.position = mainTrackPosition;
 		trackStartTransform.rotation = mainTrackRotation;
 		// Velocity is zeroed, otherwise the teleported car would keep its crash momentum.
-		carStartTransform.root.rigidbody.velocity = new Vector3(0,0,0);
-		carStartTransform.root.rigidbody.angularVelocity = new Vector3(0,0,0);
+		carStartTransform.root.rigidbody.velocity = Vector3.zero;
+		carStartTransform.root.rigidbody.angularVelocity = Vector3.zero;
 		flying = false;
 		flyingTime = 0;
 		Physics.gravity = defaultGravity;

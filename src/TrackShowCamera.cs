@@ -22,7 +22,7 @@ public class TrackShowCamera : MonoBehaviour {
 		roundVectors[2] = new Vector3(0,0.2f,1);
 		roundVectors[3] = new Vector3(-1,0.2f,0);
 		
-		for(int i=0;i<4;i++){
+		for(int i=0;i<roundVectors.Length;i++){
 			roundVectors[i].Normalize();
 			roundVectors[i] *= distanceFromCenter;
 		}

@@ -305,7 +305,7 @@ public class TutorialScript : MonoBehaviour {
 			}
 		}
 		
-		if(currInd == 11) {
+		if(currInd == messages.Length) {
 			loadLEvelExtended(1);
 		}
 		
@@ -490,7 +490,7 @@ public class TutorialScript : MonoBehaviour {
 		trackStartTransform.position = mainTrackPosition;
 		trackStartTransform.rotation = mainTrackRotation;
 		
-		carStartTransform.root.rigidbody.velocity = new Vector3(0, 0, 0);
+		carStartTransform.root.rigidbody.velocity = Vector3.zero;
 		
 		flying = false;
 		flyingTime = 0.0f;
