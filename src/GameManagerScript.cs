@@ -26,12 +26,12 @@ public class GameManagerScript : MonoBehaviour {
 	/// </summary>
 	private Vector3 defaultGravity   =   Physics.gravity ;
 	private float currentLevelMoney ;
-	private string trackId  = "TrackId"  ;
-		private string hullId  = "HullId"  ;
-	private string wheelsId  = "WheelsId"  ;
-	private string money  = "Money"  ;
+	private string trackIdKey  = "TrackId"  ;
+		private string hullIdKey  = "HullId"  ;
+	private string wheelsIdKey  = "WheelsId"  ;
+	private string moneyKey  = "Money"  ;
 		private string recordPrefix  = "Record:"  ;
-	private string music  = "Music"  ;
+	private string musicKey  = "Music"  ;
 	
 		private string nickKey  = "nickKey"  ;
 	private string savedKey  = "Saved"  ;
@@ -60,10 +60,10 @@ public class GameManagerScript : MonoBehaviour {
 			// The value 5 under savedKey marks that a career save exists; canLoadCareer and
 			// loadState check for exactly this value.
 			PlayerPrefs.SetInt ( savedKey, 5 )  ;
-			PlayerPrefs.SetFloat (   money,  moneyV )  ;
-			PlayerPrefs.SetInt (  trackId,  trackIdv )  ;
-			PlayerPrefs.SetInt (  hullId,  hullIdv )  ;
-			PlayerPrefs.SetInt (  wheelsId,  wheelsIdv )  ;
+			PlayerPrefs.SetFloat (   moneyKey,  moneyV )  ;
+			PlayerPrefs.SetInt (  trackIdKey,  trackIdv )  ;
+			PlayerPrefs.SetInt (  hullIdKey,  hullIdv )  ;
+			PlayerPrefs.SetInt (  wheelsIdKey,  wheelsIdv )  ;
 			print ( "Saved data: " + this.nextTrackId  + " " + this.currentHullId + " " +  this.currentWheelsId   )  ;
 	}
 
@@ -84,10 +84,10 @@ public class GameManagerScript : MonoBehaviour {
 	 public  bool  loadState () {
  		var check = PlayerPrefs.GetInt ( savedKey )  ;
 		if ( check ==  5  )  {
-			this.availableMoney = PlayerPrefs.GetFloat(money )  ;
-			this.nextTrackId = PlayerPrefs.GetInt(trackId )  ;
-			this.currentHullId =   PlayerPrefs.GetInt(hullId )  ;
-			this.currentWheelsId   =   PlayerPrefs.GetInt(wheelsId )  ;
+			this.availableMoney = PlayerPrefs.GetFloat(moneyKey )  ;
+			this.nextTrackId = PlayerPrefs.GetInt(trackIdKey )  ;
+			this.currentHullId =   PlayerPrefs.GetInt(hullIdKey )  ;
+			this.currentWheelsId   =   PlayerPrefs.GetInt(wheelsIdKey )  ;
 			nick  = PlayerPrefs.GetString(nickKey )   ;
 			print ( "Loaded data: " + this.nextTrackId  + " " + this.currentHullId + " " +  this.currentWheelsId   )  ;
 			return  true   ;
@@ -126,11 +126,11 @@ public class GameManagerScript : MonoBehaviour {
 		public  void  setPlaying (  bool flag  )  {
 			// Music is stored as 2 for on and 1 for off, so that 0, the value of a key never
 			// written, can mean on by default.
-			PlayerPrefs.SetInt ( music, flag? 2:1  )  ;
+			PlayerPrefs.SetInt ( musicKey, flag? 2:1  )  ;
 		}
 	
  	public bool  shouldMusicPlay (  )  {
-		var check = PlayerPrefs.GetInt ( music  )  ;
+		var check = PlayerPrefs.GetInt ( musicKey  )  ;
 		// An unset key reads as 0, so music plays on first run.
 		return (check == 2 || check == 0) ? true:false  ;
  	}
