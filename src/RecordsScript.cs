@@ -31,15 +31,15 @@ public class RecordsScript : MonoBehaviour {
 	//To server
 	
 	private string urlServ="http://records.example/games/gravitycars/server/server_req.php?";
-	private string action_get_track_record = "action=get&";
+	private string action_get = "action=get&";
 	public Transform prefabGameManager;
 	
 	private GameObject textObj;
 	public Material skyboxMaterial;
 	void Start () {
 		if(GameObject.Find("GameManager")==null){
-			Transform gobj = (Transform)Instantiate(prefabGameManager);
-			gobj.name="GameManager";
+			Transform instance = (Transform)Instantiate(prefabGameManager);
+			instance.name="GameManager";
 		}
 		gscript = GameObject.Find("GameManager").GetComponent<GameManagerScript>();
 		// Entering this scene clears the chosen hull so that it has to be bought again, and resets
@@ -100,22 +100,22 @@ public class RecordsScript : MonoBehaviour {
 	}
 	
 	private void showSelectionTrack(){
-		int nn=0;
+		int selected=0;
 		
 		GUILayout.BeginArea(new Rect(Screen.width / 2 - buttonWidth*3/4,Screen.height/8,buttonWidth*3/2,buttonHeight));
 		scrollPosition = GUILayout.BeginScrollView (scrollPosition);
-    	nn = GUILayout.SelectionGrid (prevSelect, trackNames, 1);
+    	selected = GUILayout.SelectionGrid (prevSelect, trackNames, 1);
 		
 		//Scroll
-		if(nn!=prevSelect){//if changed - request server
-			prevSelect=nn;
+		if(selected!=prevSelect){//if changed - request server
+			prevSelect=selected;
 			recordsDownloaded = false;
 			
 			setGettingDataText();
 			
-			StartCoroutine(getTracksRecord(nn));
+			StartCoroutine(getTracksRecord(selected));
 		}
-		mySelectedItem = trackNames[nn];
+		mySelectedItem = trackNames[selected];
 		GUILayout.EndScrollView ();
 		GUILayout.EndArea();
 		if(recordsDownloaded){
@@ -123,7 +123,7 @@ public class RecordsScript : MonoBehaviour {
 			GUI.skin = infoBoxSkin2;
 			GUILayout.BeginArea(new Rect(Screen.width / 2 - buttonWidth*3/4,Screen.height*2/5,buttonWidth*3/2,Screen.height*3/5-defaultMargin));
 			scrollPosition2 = GUILayout.BeginScrollView (scrollPosition2);
-	    	nn = GUILayout.SelectionGrid (nn, records, 1);
+	    	selected = GUILayout.SelectionGrid (selected, records, 1);
 			GUILayout.EndScrollView ();
 			GUILayout.EndArea();
 		}
@@ -132,7 +132,7 @@ public class RecordsScript : MonoBehaviour {
 	/*	Get records */
 	public IEnumerator getTracksRecord (int trackNumber){
 		Debug.Log("In server request get records");
-		string destUrl = urlServ+action_get_track_record+"&track="+trackNumber;
+		string destUrl = urlServ+action_get+"&track="+trackNumber;
 		Debug.Log("Dest url: "+destUrl);
 		
 		WWW www = new WWW(destUrl);
@@ -152,11 +152,11 @@ public class RecordsScript : MonoBehaviour {
 			records = new string[results.Length];
 			int i=0;
 			foreach(string result in results){
-				string[] rr = result.Split('#');
+				string[] fields = result.Split('#');
 				// A record needs more than two fields; otherwise its slot stays null.
-				if(rr.Length>2){
-					float tt = float.Parse(rr[1], System.Globalization.CultureInfo.InvariantCulture);
-					records[i]=formatedTimeString(tt)+"    ("+rr[0]+")";
+				if(fields.Length>2){
+					float time = float.Parse(fields[1], System.Globalization.CultureInfo.InvariantCulture);
+					records[i]=formatedTimeString(time)+"    ("+fields[0]+")";
 				}
 				i++;
 			}

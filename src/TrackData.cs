@@ -59,21 +59,21 @@ public class TrackData : MonoBehaviour {
 		else{
 			Debug.Log("Result sent from server: "+ www.text);
 			string[] results = www.text.Split('#');
-			float tt = float.Parse(results[0], System.Globalization.CultureInfo.InvariantCulture);
-			int ts = int.Parse(results[1]);
-			if(tt == -1){
+			float recordTime = float.Parse(results[0], System.Globalization.CultureInfo.InvariantCulture);
+			int recordSpeed = int.Parse(results[1]);
+			if(recordTime == -1){
 				Transform trackBestTime = transform.Find("TrackBestTime");
 				trackBestTime.guiText.text = "Track record: " +  formatedTimeString(defaultbesttime);
 			}
 			else{
-				besttime = tt;
+				besttime = recordTime;
 				Transform trackBestTime = transform.Find("TrackBestTime");
-				trackBestTime.guiText.text = "Track record: " +  formatedTimeString(tt);
+				trackBestTime.guiText.text = "Track record: " +  formatedTimeString(recordTime);
 			}
-			if(ts == -1)
+			if(recordSpeed == -1)
 				yield break;
 			else
-				topspeed = ts;
+				topspeed = recordSpeed;
 		}
 		
 	}
