@@ -15,7 +15,7 @@ public class MenuScript : MonoBehaviour {
 	
 	GameManagerScript gscript;
 	
-	ReplaceCar rcscr;
+	ReplaceCar hullLoader;
 	public Transform prefabGameManager;
 	
 	int defaultMargin = 5;

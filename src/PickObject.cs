@@ -14,7 +14,7 @@ public class PickObject : MonoBehaviour {
 	public GUISkin smallButtonSkin;
 	
 	GameManagerScript gscript;
-	ReplaceCar rcscr;
+	ReplaceCar hullLoader;
 	private bool canBuyHull = true;
 	private bool canBuyWheel = true;
 	private bool hasWheels = true;
@@ -29,22 +29,22 @@ public class PickObject : MonoBehaviour {
 		// A GameManager may already exist from an earlier scene, so a new one is made only when
 		// none is found; the name is set so later Find("GameManager") calls hit it.
 		if(GameObject.Find("GameManager")==null){
-			Transform gobj = (Transform)Instantiate(prefabGameManager);
-			gobj.name="GameManager";
+			Transform instance = (Transform)Instantiate(prefabGameManager);
+			instance.name="GameManager";
 		}
 		
-		GameObject rcobj = GameObject.Find("/RotationScene/RollingCar1Big/HullPattern");
-		rcscr = rcobj.GetComponent<ReplaceCar>();
+		GameObject hullPattern = GameObject.Find("/RotationScene/RollingCar1Big/HullPattern");
+		hullLoader = hullPattern.GetComponent<ReplaceCar>();
 		gscript = GameObject.Find("GameManager").GetComponent<GameManagerScript>();
 		// A hull id of -1 leaves the preview hull unchanged, because replaceWithIndex ignores
 		// negative indices; hasHull then stays false and "Go!" is disabled.
-		rcscr.replaceWithIndex(gscript.currentHullId);
+		hullLoader.replaceWithIndex(gscript.currentHullId);
 		hasHull = gscript.currentHullId!=-1;
 		
-		GameObject rcobj2 = GameObject.Find("/RotationScene/RollingCar1Big/WheelPattern");
-		ReplaceWheels rcscr2 = rcobj2.GetComponent<ReplaceWheels>();
+		GameObject wheelPattern = GameObject.Find("/RotationScene/RollingCar1Big/WheelPattern");
+		ReplaceWheels wheelLoader = wheelPattern.GetComponent<ReplaceWheels>();
 		Debug.Log("Replacing wheels with index: "+gscript.currentWheelsId);
-		rcscr2.replaceWithIndex(gscript.currentWheelsId);
+		wheelLoader.replaceWithIndex(gscript.currentWheelsId);
 		
 		// Sets canBuyHull and canBuyWheel from the current money before the first OnGUI pass.
 		disableBuyHull();
@@ -72,17 +72,17 @@ public class PickObject : MonoBehaviour {
 	
 	}
 	private void replaceCarHull(GameObject pickedHull){
-		GameObject rcobj = GameObject.Find("/RotationScene/RollingCar1Big/HullPattern");
-		rcscr = rcobj.GetComponent<ReplaceCar>();
+		GameObject hullPattern = GameObject.Find("/RotationScene/RollingCar1Big/HullPattern");
+		hullLoader = hullPattern.GetComponent<ReplaceCar>();
 		Transform hullPatternT = pickedHull.transform.Find("RotatingHull/HullPattern");
-		rcscr.replaceWith(hullPatternT);
+		hullLoader.replaceWith(hullPatternT);
 	}
 	
 	private void replaceWheels(GameObject pickedWheels){
-		GameObject rcobj = GameObject.Find("/RotationScene/RollingCar1Big/WheelPattern");
-		ReplaceWheels rcscr = rcobj.GetComponent<ReplaceWheels>();
+		GameObject wheelPattern = GameObject.Find("/RotationScene/RollingCar1Big/WheelPattern");
+		ReplaceWheels wheelLoader = wheelPattern.GetComponent<ReplaceWheels>();
 		WheelsData wheelsDataComponent = pickedWheels.GetComponent<WheelsData>();
-		rcscr.replaceWithIndex(wheelsDataComponent.wheelsIndex);
+		wheelLoader.replaceWithIndex(wheelsDataComponent.wheelsIndex);
 	}
 	
 	void OnGUI(){
@@ -173,19 +173,19 @@ public class PickObject : MonoBehaviour {
 	/// </summary>
 	private void buyHull(){
 		GameObject hull = GameObject.Find("HullChoice");
-		HullData hdc = hull.GetComponent<HullData>();
+		HullData hullData = hull.GetComponent<HullData>();
 		
 		// A purchase needs money at least equal to the price, so an exact balance is allowed and
 		// ends at zero.
-		if(gscript.availableMoney>=hdc.price){
-			gscript.availableMoney-=hdc.price;
+		if(gscript.availableMoney>=hullData.price){
+			gscript.availableMoney-=hullData.price;
 			replaceCarHull(hull);
 			hasHull = true;
 			updateMoneyText();
-			gscript.currentHullId = hdc.hullIndex;
-			gscript.currentHullMass = hdc.massval;
-			gscript.hasReverseGravity = hdc.reverseGravity;
-			gscript.currentDrag = hdc.aresist;
+			gscript.currentHullId = hullData.hullIndex;
+			gscript.currentHullMass = hullData.massval;
+			gscript.hasReverseGravity = hullData.reverseGravity;
+			gscript.currentDrag = hullData.aresist;
 			
 			// Persisted after all hull fields are set, so the saved state holds one consistent
 			// hull.
@@ -201,19 +201,19 @@ public class PickObject : MonoBehaviour {
 	
 	private void buyWheels(){
 		GameObject wheels = GameObject.Find("WheelsChoice");
-		WheelsData wdc = wheels.GetComponent<WheelsData>();
+		WheelsData wheelsData = wheels.GetComponent<WheelsData>();
 		
-		if(gscript.availableMoney >= wdc.price){
-			gscript.availableMoney-=wdc.price;
+		if(gscript.availableMoney >= wheelsData.price){
+			gscript.availableMoney-=wheelsData.price;
 			replaceWheels(wheels);
 			hasWheels = true;
 			updateMoneyText();
 			
-			gscript.currentWheelsId = wdc.wheelsIndex;
-			gscript.currentWheelsMass = wdc.massval;
+			gscript.currentWheelsId = wheelsData.wheelsIndex;
+			gscript.currentWheelsMass = wheelsData.massval;
 			// The wheel's flyingTime becomes the energy budget in seconds that the race scene
 			// reads as availableEnergy.
-			gscript.flyingTime = wdc.flyingTime;
+			gscript.flyingTime = wheelsData.flyingTime;
 			
 			gscript.persistCurrentState();
 		}
@@ -227,8 +227,8 @@ public class PickObject : MonoBehaviour {
 	
 	private void disableBuyHull(){
 		GameObject hull = GameObject.Find("HullChoice");
-		HullData hdc = hull.GetComponent<HullData>();
-		if(gscript.availableMoney < hdc.price){
+		HullData hullData = hull.GetComponent<HullData>();
+		if(gscript.availableMoney < hullData.price){
 			canBuyHull = false;
 		}
 		else{
@@ -238,8 +238,8 @@ public class PickObject : MonoBehaviour {
 	
 	private void disableBuyWheels(){
 		GameObject wheels = GameObject.Find("WheelsChoice");
-		WheelsData wdc = wheels.GetComponent<WheelsData>();
-		if(gscript.availableMoney < wdc.price){
+		WheelsData wheelsData = wheels.GetComponent<WheelsData>();
+		if(gscript.availableMoney < wheelsData.price){
 			canBuyWheel = false;
 		}
 		else{

@@ -104,8 +104,8 @@ public class ProgressScript : MonoBehaviour {
 	
 	void Start () {
 		if(GameObject.Find("GameManager")==null && prefabGameManager!=null){
-			Transform gobj = (Transform)Instantiate(prefabGameManager);
-			gobj.name="GameManager";
+			Transform instance = (Transform)Instantiate(prefabGameManager);
+			instance.name="GameManager";
 		}
 		
 		reversibleGravity = GetComponent<ReversibleGravity>();
@@ -383,15 +383,15 @@ public class ProgressScript : MonoBehaviour {
 	}
 	
 	private void loadCarHullAndWheels(){
-		GameObject rcobj = GameObject.Find("/RollingCar1Big/HullPattern");
-		ReplaceCar rcscr = rcobj.GetComponent<ReplaceCar>();
+		GameObject hullPattern = GameObject.Find("/RollingCar1Big/HullPattern");
+		ReplaceCar hullLoader = hullPattern.GetComponent<ReplaceCar>();
 		Debug.Log("Replacing hull with index: "+gscript.currentHullId);
-		rcscr.replaceWithIndex(gscript.currentHullId);
+		hullLoader.replaceWithIndex(gscript.currentHullId);
 		
-		GameObject rcobj2 = GameObject.Find("/RollingCar1Big/WheelPattern");
-		ReplaceWheels rcscr2 = rcobj2.GetComponent<ReplaceWheels>();
+		GameObject wheelPattern = GameObject.Find("/RollingCar1Big/WheelPattern");
+		ReplaceWheels wheelLoader = wheelPattern.GetComponent<ReplaceWheels>();
 		Debug.Log("Replacing wheels with index: "+gscript.currentWheelsId);
-		rcscr2.replaceWithIndex(gscript.currentWheelsId);
+		wheelLoader.replaceWithIndex(gscript.currentWheelsId);
 		
 		
 		
