@@ -145,10 +145,10 @@ public class LevelAndCarSettings : MonoBehaviour {
 		gscript.resetGravity();
 		
 		//resize labels and texture accordingly to the screen size
-		int fst = Screen.height/32;
-		// Sizes scale with the screen. For example, a height of 640 gives fst 20 and a margin of
-		// 6.
-		defaultMargin = fst/3;
+		int fontSize = Screen.height/32;
+		// Sizes scale with the screen. For example, a height of 640 gives fontSize 20 and a
+		// margin of 6.
+		defaultMargin = fontSize/3;
 		
 		// For example, a width of 480 gives 130, and wide screens are capped at 200.
 		defaultLabelWidth = Mathf.Min(Screen.width*3/11, 200);
@@ -274,9 +274,9 @@ public class LevelAndCarSettings : MonoBehaviour {
 	/// Rebinds every script that aims at the wheels after the wheels object has been swapped.
 	/// </summary>
 	public void updateWheelsChanged(Transform wheelsNew) {
-		Transform newCurwh = wheelsNew.Find("Wheels");
-		wheelsTarget1 = newCurwh.Find("FrontWheels").GetComponent<WheelsAlignment>();
-		wheelsTarget2 = newCurwh.Find("RearWheels").GetComponent<WheelsAlignment>();
+		Transform wheelsTransform = wheelsNew.Find("Wheels");
+		wheelsTarget1 = wheelsTransform.Find("FrontWheels").GetComponent<WheelsAlignment>();
+		wheelsTarget2 = wheelsTransform.Find("RearWheels").GetComponent<WheelsAlignment>();
 		Debug.Log("Found rear wheels:" + wheelsTarget2);
 		rwscript.targetWheel = wheelsTarget2;
 		
@@ -358,11 +358,11 @@ public class LevelAndCarSettings : MonoBehaviour {
 	void DoControlsWindow(int windowID)
 	{
 		// The box height covers 6 margins and 5 label rows.
-		int fv = defaultMargin*6 + defaultLabelHeight*5;
+		int boxHeight = defaultMargin*6 + defaultLabelHeight*5;
 		int y = defaultMargin;
 		
 		GUI.skin = skin2;
-		GUI.Box(new Rect(0, 0, defaultLabelWidth + defaultMargin*2, fv),  gscript.nick);
+		GUI.Box(new Rect(0, 0, defaultLabelWidth + defaultMargin*2, boxHeight),  gscript.nick);
 		
 		GUI.Label(new Rect(defaultMargin, y, defaultLabelWidth, defaultLabelHeight), "Energy");y+= defaultMargin + defaultLabelHeight;
 		renderEnergy(new Rect(defaultMargin, y, defaultLabelWidth, defaultLabelHeight));y+= defaultMargin + defaultLabelHeight;
@@ -408,7 +408,7 @@ public class LevelAndCarSettings : MonoBehaviour {
 			Application.LoadLevel(1);
 		}
 	}
-	void drawRotationValue(Vector2 centerPoint, Texture texturr) {
+	void drawRotationValue(Vector2 centerPoint, Texture texture) {
 	    // An accelerometer value of 0 gives 180 degrees and 1 gives 90. The rotation is undone
 	    // after drawing so the GUI that follows stays upright.
 	    float currDegs = 180.0f - rwscript.currentAccelerometrY * 90.0f;
@@ -419,7 +419,7 @@ public class LevelAndCarSettings : MonoBehaviour {
 							   	 centerPoint.y - arrowHeight/2, 
 							   	 arrowWidth, 
 							     arrowHeight), 
-						texturr);
+						texture);
 	    GUIUtility.RotateAroundPivot(-currDegs, centerPoint);
 	}
 	
@@ -468,12 +468,12 @@ public class LevelAndCarSettings : MonoBehaviour {
 	/// Produces minutes:seconds:milliseconds. For example, 75.25 gives "01:15:250".
 	/// </summary>
 	string formatedTimeString(float input) {
-		int hours = Mathf.FloorToInt(input/60.0f);
-		int secs = Mathf.FloorToInt(input-hours*60.0f);
+		int minutes = Mathf.FloorToInt(input/60.0f);
+		int secs = Mathf.FloorToInt(input-minutes*60.0f);
 		int mils = Mathf.FloorToInt((input-Mathf.FloorToInt(input))*1000.0f);
 		
-		string res = hours<10?
-							 "0"+hours.ToString() : hours.ToString();
+		string res = minutes<10?
+							 "0"+minutes.ToString() : minutes.ToString();
 		res+= ":";
 		res+= secs<10?
 							 "0"+secs.ToString() : secs.ToString();
@@ -570,11 +570,11 @@ public class LevelAndCarSettings : MonoBehaviour {
 		}
 	}
 	
-	void writeRecord(float rrm, int trackId) {
-		float rec = gscript.getStoredRecord(trackId);
+	void writeRecord(float time, int trackId) {
+		float record = gscript.getStoredRecord(trackId);
 		// A stored value of 0 means there is no record yet, so any time is saved.
-		if (rrm<rec || rec==0.0f) {
-			gscript.setStoredRecord(rrm, trackId);
+		if (time<record || record==0.0f) {
+			gscript.setStoredRecord(time, trackId);
 		}
 	}
 	

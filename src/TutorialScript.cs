@@ -257,7 +257,7 @@ public class TutorialScript : MonoBehaviour {
 		handleAdditionalChangesAfterTextChange(currentMessageIndex);
 	}
 	
-	private void loadLEvelExtended(int lev) {
+	private void loadLevelExtended(int lev) {
 		loading = true;
 		Application.LoadLevel(lev);
 	}
@@ -306,7 +306,7 @@ public class TutorialScript : MonoBehaviour {
 		}
 		
 		if(currInd == messages.Length) {
-			loadLEvelExtended(1);
+			loadLevelExtended(1);
 		}
 		
 		if(rotating) {
@@ -462,13 +462,13 @@ public class TutorialScript : MonoBehaviour {
 		
 		if(GUI.Button(new Rect(Screen.width - defaultLabelWidth / 2, Screen.height - defaultLabelHeight, defaultLabelWidth / 2, defaultLabelHeight), "Back")) {
 		
-			loadLEvelExtended(1);
+			loadLevelExtended(1);
 		}
 	}
 	
 	private void checkBack() {
 		if(Input.GetKeyDown(KeyCode.Escape) == true) {
-			loadLEvelExtended(1);
+			loadLevelExtended(1);
 		}
 	}
 	
@@ -511,24 +511,24 @@ public class TutorialScript : MonoBehaviour {
 	/// </summary>
 	private string formatedTimeString(float input) {
 	
-		int temp = Mathf.FloorToInt(input / 60.0f);
+		int minutes = Mathf.FloorToInt(input / 60.0f);
 		
-		int tempS  = Mathf.FloorToInt(input - temp * 60);
+		int seconds  = Mathf.FloorToInt(input - minutes * 60);
 		
-		int tempMs = Mathf.FloorToInt((input - Mathf.FloorToInt(input)) * 1000);
+		int milliseconds = Mathf.FloorToInt((input - Mathf.FloorToInt(input)) * 1000);
 		
-		string retVal =  temp < 10 ? "0" + temp : "" + temp;
+		string retVal =  minutes < 10 ? "0" + minutes : "" + minutes;
 		retVal += ":";
 		
-		retVal += tempS < 10 ? "0" + tempS : "" + tempS;
+		retVal += seconds < 10 ? "0" + seconds : "" + seconds;
 		retVal += ":";
 		
-		if(tempMs < 10)  {
-			retVal+="00" + tempMs;
-		} else if(tempMs < 100) {
-			retVal+="0" + tempMs;
+		if(milliseconds < 10)  {
+			retVal+="00" + milliseconds;
+		} else if(milliseconds < 100) {
+			retVal+="0" + milliseconds;
 		} else {
-			retVal +="" + tempMs;
+			retVal +="" + milliseconds;
 		}
 		
 		return retVal;
@@ -548,10 +548,10 @@ public class TutorialScript : MonoBehaviour {
 					
 					if(lev < Application.levelCount - 1) {
 						gscript.nextTrackId = gscript.nextTrackId + 1;
-						loadLEvelExtended(2);
+						loadLevelExtended(2);
 					} else {
 						gscript.nextTrackId = 1;
-						loadLEvelExtended(2);
+						loadLevelExtended(2);
 					}
 		
 				}
