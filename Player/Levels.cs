@@ -207,7 +207,6 @@ public class Levels {
 		var rotate = Obj("MainTrack").AddComponent<RotateWorlds>();
 		rotate.target = car.transform;
 		rotate.targetWheel = rearWheels;
-		rotate.camera = camera.transform;
 		GameObject finish = Obj("Finish", null, new Vector3(500, 0, 0));
 		finish.AddComponent<Collider>();
 		finish.AddComponent<CheckFinishScript>();
